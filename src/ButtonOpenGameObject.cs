@@ -32,8 +32,8 @@ public class ButtonOpenGameObject : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 
-		// lastTime is not reset, so this condition is already false when it is reached and the
-		// fade-back loop never runs.
+		// lastTime is reset so the fader fades back over the same time.
+		lastTime = Time.time;
 		while(Time.time-lastTime < fadeTime){
 			faderSprite.color = new Color(1,1,1,1-(Time.time-lastTime)/fadeTime);
 			yield return new WaitForEndOfFrame();

@@ -6,18 +6,19 @@ public class FadeOut : MonoBehaviour {
 	public tk2dSprite fadeSprite;
 
 	/// <summary>
-	/// lastTime is never set, so the fade is timed from startup. After a Reset the object is
-	/// already inactive, and it does not run again.
+	/// The fade is timed from the level's start, and from each Reset, which shows the object again.
 	/// </summary>
 	private double lastTime;
 
 	// Use this for initialization
 	void Start () {
-	
+		lastTime = Time.time;
 	}
 
 	public void Reset(){
 		fadeSprite.color = new Color(1,1,1,1);
+		lastTime = Time.time;
+		gameObject.SetActive(true);
 	}
 	
 	// Update is called once per frame

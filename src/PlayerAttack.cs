@@ -92,13 +92,11 @@ public class PlayerAttack : MonoBehaviour {
 	/// </summary>
 	/// <param name="damageAmount">Damage amount</param>
 	public void TakeDamage(int damageAmount){
-		// Death triggers only when health goes below zero. A hit that leaves exactly 0 only plays
-		// a hit sound.
+		// Death triggers when health reaches zero or below.
 		healthAmount -= damageAmount;
 
-		// For example, with 100 health: 10 punches bring it to 0, and the 11th takes it to -10 and
-		// kills.
-		if(healthAmount < 0){
+		// For example, with 100 health: the 10th punch brings it to 0 and kills.
+		if(healthAmount <= 0){
 			// Evaluates the different annoucements from random numbers
 			int rnd =  Random.Range(0, 100);
 			// The random value splits the knockout announcements: 0-34 Anihilated (35%), 35-64

@@ -94,14 +94,14 @@ public class PlayerManager : MonoBehaviour {
 				prevState = state;
 				state = GamePad.GetState(PlayerIndex.One);
 				
-				// if we are pressing y on the mouse (keyboard)
-				if(prevState.Buttons.Y == ButtonState.Pressed){
+				// if we are pressing y on the mouse (keyboard), once
+				if(prevState.Buttons.Y == ButtonState.Pressed && currentControlers[4] == -1){
 					if(state.Buttons.Y == ButtonState.Released){
 						GameObject player = (GameObject)Instantiate(Resources.Load("Player"));
 						PlayerAttack playerAttack = player.GetComponent<PlayerAttack>();
 						
-						// Index 5 marks the keyboard player. currentControlers[4] is set but never
-						// checked, so Y can add more players until the limit of four.
+						// Index 5 marks the keyboard player. currentControlers[4] is set so Y joins
+						// only once.
 						player.GetComponent<PlayerMovement>().playerIndex = 5;
 						player.name = "Player " + (currentPlayers+1);
 						playerAttack.playerIndex = 5;
