@@ -41,7 +41,7 @@ public static class Program {
 				break;
 			case "key":
 				KeyCode key = Enum.Parse<KeyCode>(words[1]);
-				if(!Enum.IsDefined(key)) throw new FormatException();
+				if(key.ToString() != words[1]) throw new FormatException();
 				Input.PressKey(key);
 				break;
 			case "show": Show(); break;
