@@ -101,9 +101,7 @@ namespace UnityEngine {
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance){
 			hit = new RaycastHit();
 			float best = float.MaxValue;
-			foreach(GameObject g in Host.scene){
-				Collider c = g.GetComponent<Collider>();
-				if(c == null || !g.activeInHierarchy) continue;
+			foreach(Collider c in Host.Colliders()){
 				Vector3 p = c.transform.position - ray.origin;
 				float near = Math.Max(0, p.z - c.size.z / 2);
 				if(Math.Abs(p.x) * 2 <= c.size.x && Math.Abs(p.y) * 2 <= c.size.y && p.z + c.size.z / 2 >= 0 && near <= distance && near < best){

@@ -128,11 +128,7 @@ namespace UnityEngine {
 
 		// OnTriggerEnter goes to the scripts on both objects when a trigger begins to overlap a collider.
 		static void Triggers(){
-			var colliders = new List<Collider>();
-			foreach(GameObject g in scene){
-				Collider c = g.GetComponent<Collider>();
-				if(c != null && g.activeInHierarchy) colliders.Add(c);
-			}
+			List<Collider> colliders = Colliders();
 			var now = new HashSet<(Collider, Collider)>();
 			for(int i = 0; i < colliders.Count; i++){
 				for(int j = i + 1; j < colliders.Count; j++){
@@ -145,6 +141,16 @@ namespace UnityEngine {
 				}
 			}
 			touching = now;
+		}
+
+		// The colliders of the active objects, in the scene's order.
+		internal static List<Collider> Colliders(){
+			var colliders = new List<Collider>();
+			foreach(GameObject g in scene){
+				Collider c = g.GetComponent<Collider>();
+				if(c != null && g.activeInHierarchy) colliders.Add(c);
+			}
+			return colliders;
 		}
 
 		static void Send(Collider to, Collider other){
