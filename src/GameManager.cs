@@ -59,15 +59,16 @@ public class GameManager : MonoBehaviour {
 				currentState = GameStates.GameOver;
 				
 				// Activates the game over screen and gets the name of the remaining player
-				string playerRemaining = GameObject.FindGameObjectWithTag("Player").name;
+				// With no player left, as when the last two die together, nobody wins.
+				GameObject lastPlayer = GameObject.FindGameObjectWithTag("Player");
+				string playerRemaining = lastPlayer != null ? lastPlayer.name : "Nobody";
 				gameOverScreen.SetActive(true);
 				playerGameOver.text = playerRemaining + " Wins!";
 
 				// Seperates the player name into 2, to get their number
 				string[] playerTokens = playerRemaining.Split(' ');
-				// This depends on names of the form "Player N" set by PlayerManager. Any other
-				// name would break the parse.
-				int playerNumber = int.Parse(playerTokens[1]);
+				// Names have the form "Player N", set by PlayerManager; "Nobody" has no number.
+				int playerNumber = playerTokens.Length > 1 ? int.Parse(playerTokens[1]) : 0;
 				
 				if(playerNumber == 1){
 					AudioManager.audioManager.PlayAnnoucements(AudioManager.Announcements.Player1Win);

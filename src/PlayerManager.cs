@@ -136,8 +136,8 @@ public class PlayerManager : MonoBehaviour {
 
 					// if this controller is connected
 					if ( state.IsConnected ) {
-						// if the A button is released and this controller has not joined yet
-						if(state.Buttons.A == ButtonState.Released && currentControlers[i]==-1){
+						// if the A button is released, this controller has not joined yet and a slot is free
+						if(state.Buttons.A == ButtonState.Released && currentControlers[i]==-1 && currentPlayers < 4){
 							GameObject player = (GameObject)Instantiate(Resources.Load("Player"));
 							PlayerAttack playerAttack = player.GetComponent<PlayerAttack>();
 

@@ -297,6 +297,13 @@ public class GameTests {
 
 	[Fact]
 	public void NoMoreThanFourJoin(){
+		// The keyboard player first, then four pads in one frame: the fourth join stops the last pad.
+		Host.LoadLevel("Game");
+		Do("pad 1 press Y", "wait 0.05", "pad 1 release Y", "pad 1 connect", "pad 2 connect", "pad 3 connect", "pad 4 connect", "wait 0.05");
+		Assert.Null(Find("Player 5"));
+		Assert.Equal(4, GameManager.playersAmount);
+
+		GameManager.playersAmount = 0;
 		Host.LoadLevel("Game");
 		Do("pad 1 connect", "pad 2 connect", "pad 3 connect", "pad 4 connect", "pad 1 press Y", "wait 0.05", "pad 1 release Y", "wait 0.05");
 		Assert.NotNull(Find("Player 4"));
