@@ -174,31 +174,30 @@ public class PlayerAttack : MonoBehaviour {
 	/// Changes the attack colour depending on the attack has selected
 	/// </summary>
 	private void ChangeAttackColour(){
-		// The colours are assigned in a crossed way: a Punch and a Kick both use the player's
-		// colour, and Special uses red.
-		Color normalAttackColour = ownColour;
-		Color specialAttackColour = ownColour;
-		Color kickColour = new Color(1,0,0);
+		// A Punch and a Kick both use the player's colour, and Special uses red.
+		Color kickColour = ownColour;
+		Color punchColour = ownColour;
+		Color specialColour = new Color(1,0,0);
 		
 		// The switch uses the attack type from this frame, which HitNormal has just checked.
 		switch(currentAttack){
 		case CurrentAttackType.Kick:{
-			this.backwardSprite.color = normalAttackColour;
-			this.forwardSprite.color = normalAttackColour;
-			this.leftSprite.color = normalAttackColour;
-			this.rightSprite.color = normalAttackColour;
-		}break;
-		case CurrentAttackType.Punch:{
-			this.backwardSprite.color = specialAttackColour;
-			this.forwardSprite.color = specialAttackColour;
-			this.leftSprite.color = specialAttackColour;
-			this.rightSprite.color = specialAttackColour;
-		}break;
-		case CurrentAttackType.Special:{
 			this.backwardSprite.color = kickColour;
 			this.forwardSprite.color = kickColour;
 			this.leftSprite.color = kickColour;
 			this.rightSprite.color = kickColour;
+		}break;
+		case CurrentAttackType.Punch:{
+			this.backwardSprite.color = punchColour;
+			this.forwardSprite.color = punchColour;
+			this.leftSprite.color = punchColour;
+			this.rightSprite.color = punchColour;
+		}break;
+		case CurrentAttackType.Special:{
+			this.backwardSprite.color = specialColour;
+			this.forwardSprite.color = specialColour;
+			this.leftSprite.color = specialColour;
+			this.rightSprite.color = specialColour;
 		}break;
 		}
 	}
