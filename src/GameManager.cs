@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour {
 					}
 					countdown.text = "FIGHT!";
 				}else{
-					countdown.text = (3-(int)(Time.time - startTime)).ToString();
+					countdown.text = (3-time).ToString();
 				}
 			}
 		}

@@ -11,8 +11,8 @@ public class MenuScroll : MonoBehaviour {
 	void Update () {
 		// The offset runs from -0.5 to 0.5. For example, with maxDistance 10 the menu shifts ±5
 		// horizontally and ±2.5 vertically.
-		float mouseOffsetX = ((float)Input.mousePosition.x/Screen.width) - 0.5f;
-		float mouseOffsetY = ((float)Input.mousePosition.y/Screen.height) - 0.5f;
+		float mouseOffsetX = (Input.mousePosition.x/Screen.width) - 0.5f;
+		float mouseOffsetY = (Input.mousePosition.y/Screen.height) - 0.5f;
 		
 		this.transform.position = new Vector3(mouseOffsetX * maxDistance, mouseOffsetY * (maxDistance/2), this.transform.position.z);
 	}
