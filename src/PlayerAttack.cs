@@ -116,7 +116,7 @@ public class PlayerAttack : MonoBehaviour {
 			GameManager.playersAmount--;
 			healthAmount = 0;
 			
-			deathObject.gameObject.SetActive(true);
+			deathObject.SetActive(true);
 			this.gameObject.SetActive(false);
 		}else{
 			// Plays the audio if player is not killed

@@ -65,7 +65,7 @@ public class PlayerManager : MonoBehaviour {
 		}
 
 		for(int i = 0; i < playerHUDStates.Length; i++){
-			playerHUDStates[i].gameObject.SetActive(true);
+			playerHUDStates[i].SetActive(true);
 		}
 
 		for(int i = 0; i < fistHUD.Length; i++){

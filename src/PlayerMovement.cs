@@ -43,9 +43,9 @@ public class PlayerMovement : MonoBehaviour {
 			// only from eulerAngles.
 			playerObject.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 
-			shadowObject.transform.position = playerObject.position;
+			shadowObject.position = playerObject.position;
 			// Hack to prevent some trigger detection
-			shadowObject.transform.localPosition = new Vector3(0, -0.2f, 0);
+			shadowObject.localPosition = new Vector3(0, -0.2f, 0);
 		}
 	}
 	
