@@ -55,7 +55,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void M1_PointerScalesAButtonAndAReleaseOnItFires(){
+	public void PointerScalesAButtonAndAReleaseOnItFires(){
 		Host.LoadLevel("Menu");
 		int fired = 0;
 		Get<GenericButton>("Controls").releaseHandler += (sender, e) => fired++;
@@ -68,7 +68,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void M2_PlayFadesToWhiteThenLoadsTheGame(){
+	public void PlayFadesToWhiteThenLoadsTheGame(){
 		Host.LoadLevel("Menu");
 		Click(400, 350);
 		Do("wait 0.2");
@@ -80,7 +80,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void M3_ControlsFadesOutAndBackThenOpensThePanelThatBackCloses(){
+	public void ControlsFadesOutAndBackThenOpensThePanelThatBackCloses(){
 		Host.LoadLevel("Menu");
 		Click(400, 250);
 		Do("wait 0.6");
@@ -94,7 +94,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void M4_MenuFollowsThePointer(){
+	public void MenuFollowsThePointer(){
 		Host.LoadLevel("Menu");
 		Find("Menu").transform.position = new Vector3(0, 0, 7);
 		Do("mouse 600 150", "wait 0.05");
@@ -103,7 +103,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void M5_BackgroundFillsTheScreen(){
+	public void BackgroundFillsTheScreen(){
 		Host.LoadLevel("Menu");
 		Do("wait 0.05");
 		Rect inset = Get<GUITexture>("Background").pixelInset;
@@ -111,7 +111,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G1_OpeningAnnouncesFadesInAndDropsTheTitle(){
+	public void OpeningAnnouncesFadesInAndDropsTheTitle(){
 		Do("wait 2");
 		Host.LoadLevel("Game");
 		Do("wait 0.5");
@@ -125,7 +125,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G2_PadsJoinInTurnAndEscapeQuits(){
+	public void PadsJoinInTurnAndEscapeQuits(){
 		Host.LoadLevel("Game");
 		Do("pad 2 connect", "wait 0.05", "pad 1 connect", "wait 0.05");
 		Transform first = Find("Player 1").transform;
@@ -142,7 +142,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G3_StartCountsDownThenTheGameBegins(){
+	public void StartCountsDownThenTheGameBegins(){
 		Host.LoadLevel("Game");
 		Do("pad 1 connect", "pad 2 connect", "pad 1 press Start", "wait 0.1", "pad 1 release Start", "wait 0.5");
 		Assert.Null(Find("Tutorial"));
@@ -155,7 +155,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G4_LeftStickSpeedsThePlayerUpAndTurnsIt(){
+	public void LeftStickSpeedsThePlayerUpAndTurnsIt(){
 		Fight(2);
 		PlayerMovement movement = Get<PlayerMovement>("Player 1");
 		Transform player = movement.playerObject;
@@ -167,7 +167,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G5_ShouldersAndTriggerChooseTheAttack(){
+	public void ShouldersAndTriggerChooseTheAttack(){
 		Fight(2);
 		PlayerAttack player = Get<PlayerAttack>("Player 1");
 		Do("pad 1 press RightShoulder", "wait 0.05", "pad 1 release RightShoulder", "wait 0.05");
@@ -181,7 +181,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G6_RightStickFiresThatDirectionsAttack(){
+	public void RightStickFiresThatDirectionsAttack(){
 		Fight(2);
 		PlayerAttack player = Get<PlayerAttack>("Player 1");
 		Do("pad 1 right 0 1");
@@ -200,7 +200,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G7_AKickThatEntersAnotherPlayerHurtsAndKnocksOut(){
+	public void AKickThatEntersAnotherPlayerHurtsAndKnocksOut(){
 		Fight(2);
 		Do("pad 1 press RightShoulder", "wait 0.05", "pad 1 release RightShoulder", "pad 1 right 1 0", "wait 0.5");
 		Assert.Equal(0.75f, Get<PlayerAttack>("Player 2").healthBar.Value);
@@ -213,7 +213,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G8_TheLastPlayerStandingWins(){
+	public void TheLastPlayerStandingWins(){
 		Fight(2);
 		Get<PlayerAttack>("Player 1").TakeDamage(100);
 		Do("wait 0.05");
@@ -226,7 +226,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G9_StartAtGameOverGoesBackToJoining(){
+	public void StartAtGameOverGoesBackToJoining(){
 		Fight(2);
 		GameObject first = Find("Player 1");
 		Get<PlayerAttack>("Player 2").TakeDamage(100);
@@ -242,7 +242,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void G10_HitTakesEnduranceButNeverBelowZero(){
+	public void HitTakesEnduranceButNeverBelowZero(){
 		Fight(2);
 		PlayerAttack player = Get<PlayerAttack>("Player 1");
 		player.Hit(30);
